@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class BouncyBall : MonoBehaviour {
+
+	public BouncyBall()
+	{
+
+	}
+
+	void OnCollisionEnter(Collision collision) 
+	{
+		// Doubles the speed on every collision, so it grows quickly with each bounce.
+		GetComponent<Rigidbody>().velocity *= 2;
+	}
+
+	void Start () {
+
+	}
+
+	void Update () {
+	
+	}
+}
