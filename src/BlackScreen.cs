@@ -79,7 +79,7 @@ public class BlackScreen : MonoBehaviour
     /// Null arguments keep the current value: alpha, speed and depth stay as they are, and the
     /// target defaults to 1 here and to 0 in FadeOutTo.
     /// </summary>
-    public void FadeInTo(float? alphaTo, float? alphaFrom, float? speed, int? depth)
+    public void FadeInTo(float? alphaTo, float? alphaFrom = null, float? speed = null, int? depth = null)
     {
         CurrentState = BlackScreenState.FadeIn;
 
@@ -91,7 +91,7 @@ public class BlackScreen : MonoBehaviour
         Fade(alphaTo.Value, alphaFrom, speed, depth);
     }
 
-    public void FadeOutTo(float? alphaTo, float? alphaFrom, float? speed, int? depth)
+    public void FadeOutTo(float? alphaTo, float? alphaFrom = null, float? speed = null, int? depth = null)
     {
         CurrentState = BlackScreenState.FadeOut;
 

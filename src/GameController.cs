@@ -6,7 +6,7 @@ using System.Collections;
 /// forwards Update to it and performs scene loads.
 /// </summary>
 public class GameController : MonoBehaviour {
-	public enum eGameVersion { Full, InAppPurchase, Advertistiment };
+	public enum eGameVersion { Full, InAppPurchase, Advertistiment, GoldenFreddyGame };
 	public enum BlackScreenState
 	{
 	    FadeIn,

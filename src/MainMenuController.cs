@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameType = GameController.eGameVersion;
 
 /// <summary>
 /// Drives the main menu as a small state machine; every panel change goes through ChangeState so

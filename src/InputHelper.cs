@@ -1,0 +1,3 @@
+public class InputHelper {
+	public bool Active { get; set; }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// The payment panel: OpenPanel shows it.
+/// </summary>
+public class PanelController : MonoBehaviour {
+	public void OpenPanel() {
+		gameObject.SetActive(true);
+	}
+}
