@@ -55,7 +55,7 @@ public class iTween : MonoBehaviour
     void Begin()
     {
         foreach (iTween other in GetComponents<iTween>())
-            if (other != this && other.running && !other.stopped && (other.kind == "punch") == (kind == "punch"))
+            if (other != this && other.running && !other.stopped && other.kind == kind)
             {
                 other.stopped = true;
                 Destroy(other);

@@ -32,11 +32,16 @@ public abstract class GameTest : IDisposable
         Engine.Step();
     }
 
-    /// <summary>The persistent root (GameController) in an otherwise empty first scene.</summary>
-    protected static GameController Boot(GameController.eGameVersion version = GameController.eGameVersion.Full, int lastFreeLevelID = 109)
+    /// <summary>Loads a scene whose builder makes the persistent root first when the game has none yet,
+    /// as the first scene would hold it.</summary>
+    protected static T Scene<T>(string name, Func<T> build, GameController.eGameVersion version = GameController.eGameVersion.Full, int lastFreeLevelID = 109)
     {
-        GameController controller = null;
-        Load("Boot", () => controller = Scenes.Root(version, lastFreeLevelID));
-        return controller;
+        T made = default;
+        Load(name, () =>
+        {
+            if (!GameController.Instance) Scenes.Root(version, lastFreeLevelID);
+            made = build();
+        });
+        return made;
     }
 }

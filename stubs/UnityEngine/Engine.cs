@@ -35,7 +35,8 @@ namespace UnityEngine
         /// back from PrefsFile (or cleared with it).</summary>
         public static void Reset(bool clearPrefs = false)
         {
-            objects.Clear(); toDestroy.Clear(); routines.Clear(); scenes.Clear(); sceneOrder.Clear();
+            foreach (GameObject g in objects.ToList()) Remove(g);
+            toDestroy.Clear(); routines.Clear(); scenes.Clear(); sceneOrder.Clear();
             Urls.Clear(); Sounds.Clear(); Errors.Clear();
             pendingLevel = null; suspended = false; QuitRequested = false;
             Time.Reset(); Input.EndFrame(); Input.mousePosition = Vector3.zero;
