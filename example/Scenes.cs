@@ -52,14 +52,15 @@ public static class Scenes
 
     public static OTSprite Sprite(GameObject target) => target.AddComponent<OTSprite>();
 
-    /// <summary>As a scene does for a script: each object field left empty gets a child object of that
-    /// name holding that component (filled the same way), and each empty string field is "".</summary>
-    public static T Fill<T>(T script) where T : Component
+    /// <summary>As a scene does for a script: each object field left empty (but those named to skip) gets
+    /// a child object of that name holding that component (filled the same way), and each empty string
+    /// field is "".</summary>
+    public static T Fill<T>(T script, params string[] skip) where T : Component
     {
         foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
             object value = field.GetValue(script);
-            if (value != null)
+            if (value != null || System.Array.IndexOf(skip, field.Name) >= 0)
                 continue;
             if (field.FieldType == typeof(string))
                 field.SetValue(script, "");

@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable
     public void Dispose() => Assert.Empty(Engine.Errors);
 
     /// <summary>Registers the scene, loads it as the game would and runs its first frame.</summary>
-    protected static void Load(string scene, Action build)
+    public static void Load(string scene, Action build)
     {
         Engine.Scene(scene, build);
         Application.LoadLevel(scene);
@@ -34,7 +34,7 @@ public abstract class GameTest : IDisposable
 
     /// <summary>Loads a scene whose builder makes the persistent root first when the game has none yet,
     /// as the first scene would hold it.</summary>
-    protected static T Scene<T>(string name, Func<T> build, GameController.eGameVersion version = GameController.eGameVersion.Full, int lastFreeLevelID = 109)
+    public static T Scene<T>(string name, Func<T> build, GameController.eGameVersion version = GameController.eGameVersion.Full, int lastFreeLevelID = 109)
     {
         T made = default;
         Load(name, () =>
