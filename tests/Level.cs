@@ -74,7 +74,7 @@ public static class Level
 
     /// <summary>Level 101 (or another ID): red 10 and green 20 points and a clock bonus, a red and a
     /// green pipe, Freddy, one chalk segment. The setup may change the controller's fields.</summary>
-    public static LevelController Build(int id = 101, System.Action<LevelController> setup = null)
+    public static LevelController Build(int id = 101, System.Action<LevelController> setup = null, GameController.eGameVersion version = GameController.eGameVersion.Full)
     {
         return GameTest.Scene("Level" + id, () =>
         {
@@ -98,21 +98,33 @@ public static class Level
             level.monitor.red2Sprite.AddComponent<SpriteRenderer>();
             level.summaryLayer.tag = "SummaryLayer";
             level.summaryLayer.gameObject.AddComponent<VideoRewardAds>();
+            foreach (ScoreBall medal in new[] { level.summaryLayer.scoreBall1, level.summaryLayer.scoreBall2, level.summaryLayer.scoreBall3 })
+                medal.ballContainer.transform.localScale = Vector3.zero;
+            level.summaryLayer.highscoreGO.transform.localScale = Vector3.zero;
             level.buyWindow.PanelController.gameObject.SetActive(false);
             level.buyWindow.PanelControllerEng.gameObject.SetActive(false);
             setup?.Invoke(level);
             return level;
-        });
+        }, version);
     }
 
     /// <summary>Runs the level past its start and the tutorial window's play button.</summary>
-    public static LevelController Running(int id = 101, System.Action<LevelController> setup = null)
+    public static LevelController Running(int id = 101, System.Action<LevelController> setup = null, GameController.eGameVersion version = GameController.eGameVersion.Full)
     {
-        LevelController level = Build(id, setup);
+        LevelController level = Build(id, setup, version);
         Engine.Run(3f);
         Engine.Click(level.tutorialWindow.playButton.gameObject);
         Engine.Step();
         return level;
+    }
+
+    /// <summary>Ends a running level with those points, as a mission does.</summary>
+    public static SummaryLayer Finish(LevelController level, int earned, int max = 100)
+    {
+        level.totalPointsEarned = earned;
+        level.totalPointsMax = max;
+        level.ChangeState(LevelController.State.Summary);
+        return level.summaryLayer;
     }
 
     public static PointsColliderScript FindPipe(string name) => GameObject.Find(name).GetComponent<PointsColliderScript>();
