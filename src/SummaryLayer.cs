@@ -63,6 +63,7 @@ public class SummaryLayer : MonoBehaviour {
 		replayButton.onClickButton += replayButton_onClickButton;
 		levelSelectButton.onClickButton += MenuButton_onClickButton;
 		nextButton.onClickButton += NextButton_onClickButton;
+		if(buyFullVersionButton != null) buyFullVersionButton.onClickButton += BuyFullVersionButton_onClickButton;
 	}
 
 	/// <summary>

@@ -7,7 +7,7 @@ public class LevelTests : GameTest
     static int Balls() => GameObject.FindGameObjectsWithTag("ball").Length;
 
     [Fact]
-    public void StartSlidesThePartsInRunsTheLevelAndShowsTheTutorial()
+    public void StartSlidesThePartsInRunsTheLevelAndShowsTheTrialTutorialWhosePlayRunsIt()
     {
         LevelController level = Level.Build();
         Assert.Equal(101, level.levelData.ID);
