@@ -42,6 +42,11 @@ public class Ball : MonoBehaviour
     float timeDestroy = 2f;
 
 
+    void Start()
+    {
+        audioSource = GetComponent<AudioSource>();
+    }
+
     public bool IsBonus()
     {
         return (int)ballType > 100;

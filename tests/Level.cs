@@ -18,7 +18,7 @@ public static class Level
 
     public static Ball BallPrefab(Ball.Type type, int index = 0)
     {
-        GameObject go = Engine.Prefab("Ball" + type);
+        GameObject go = Engine.Prefab(type.ToString());
         go.tag = "ball";
         go.AddComponent<Rigidbody>();
         go.AddComponent<BoxCollider>();
