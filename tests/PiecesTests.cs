@@ -149,4 +149,164 @@ public class PiecesTests : GameTest
         Hit(detector.gameObject);
         Assert.True(detector.ballInside);
     }
+
+    static T Catcher<T>(string name, Action<T> setup) where T : MonoBehaviour
+    {
+        T catcher = null;
+        Level.Running(setup: l => setup(catcher = Obj(name, typeof(BoxCollider), typeof(BoxCollider), typeof(Animator)).AddComponent<T>()));
+        return catcher;
+    }
+
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual);
+
+    [Fact]
+    public void CatcherHoldsABallAndSpitsItRightOnAClickOrBlowsItUpAfterFiveSeconds()
+    {
+        Catcher catcher = Catcher<Catcher>("Catcher", c =>
+        {
+            c.animator = c.GetComponent<Animator>();
+            c.tongue = Scenes.Child(c.gameObject, "Tongue");
+        });
+        Ball ball = Hit(catcher.gameObject);
+        Engine.Run(0.5f);
+        Assert.True(ball.eated && ball.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(catcher.animator.GetBool("Hold"));
+        Hit(catcher.gameObject, Ball.Type.Green);
+        Assert.Single(GameObject.FindGameObjectsWithTag("ball"), b => b.GetComponent<Ball>().eated);
+
+        Engine.Click(catcher.gameObject);
+        Assert.Equal(new Vector3(100, 0, 0), Velocity(ball));
+        Assert.False(ball.eated);
+        Engine.Run(2.1f);
+        Assert.False(catcher.animator.GetBool("Hold"));
+
+        Ball second = Hit(catcher.gameObject);
+        Engine.Run(4.9f);
+        Assert.True(second);
+        Engine.Run(0.2f);
+        Assert.False(second);
+        Assert.True(GameObject.Find("Explosion(Clone)"));
+    }
+
+    [Fact]
+    public void ChameleonPassesTheColourAndSpitsLeftHarderTheLongerThePress()
+    {
+        Chameleon chameleon = Catcher<Chameleon>("Chameleon", c =>
+        {
+            c.animator = c.GetComponent<Animator>();
+            c.tongue = Scenes.Child(c.gameObject, "Tongue");
+            c.bulbs = Enumerable.Range(0, 3).Select(i => Obj("Bulb" + i, typeof(Animator))).ToList();
+        });
+        Ball ball = Hit(chameleon.gameObject, Ball.Type.Blue);
+        Engine.Run(0.1f);
+        Assert.Equal(1, chameleon.animator.GetInteger("Color"));
+
+        chameleon.gameObject.SendMessage("OnMouseDown");
+        Engine.Run(1.2f);
+        Assert.True(chameleon.bulbs[1].GetComponent<Animator>().GetBool("On"));
+        Assert.False(chameleon.bulbs[2].GetComponent<Animator>().GetBool("On"));
+        chameleon.gameObject.SendMessage("OnMouseUp");
+        Assert.Equal(new Vector3(-800, 0, 0), Velocity(ball));
+
+        Engine.Run(2.1f);
+        ball = Hit(chameleon.gameObject, Ball.Type.Violet);
+        Engine.Step();
+        Assert.Equal(4, chameleon.animator.GetInteger("Color"));
+        Engine.Click(chameleon.gameObject);
+        Assert.Equal(new Vector3(-400, 0, 0), Velocity(ball));
+    }
+
+    [Fact]
+    public void FuguCarriesASwallowedBallAndThrowsItOnReleaseOrAtTheEdge()
+    {
+        Fugu fugu = Catcher<Fugu>("Fugu", f => f.animator = f.GetComponent<Animator>());
+        Ball ball = Hit(fugu.gameObject);
+        Assert.Equal(0, ball.GetComponent<SpriteRenderer>().color.a);
+        fugu.transform.position = new Vector3(500, 100, 0);
+        Engine.Step();
+        Assert.Equal(500, ball.transform.position.x);
+
+        Engine.Click(fugu.gameObject);
+        Assert.False(ball.GetComponent<Rigidbody>().isKinematic || ball.eated);
+        Assert.Equal(1, ball.GetComponent<SpriteRenderer>().color.a);
+        Assert.True(fugu.animator.GetBool("Throw"));
+
+        Engine.Run(2.1f);
+        ball = Hit(fugu.gameObject);
+        fugu.transform.position = new Vector3(1600, 100, 0);
+        Engine.Step();
+        Assert.False(ball);
+    }
+
+    [Fact]
+    public void MonkeyBouncyBallAndTeleportSendBallsOnAlongTheirExits()
+    {
+        Monkey monkey = null;
+        PipeTeleport portal = null, exitOnly = null;
+        Level.Running(setup: l =>
+        {
+            monkey = Obj("Monkey", typeof(BoxCollider), typeof(AudioSource)).AddComponent<Monkey>();
+            monkey.GetComponent<AudioSource>().clip = Level.Clip("Monkey");
+            monkey.animatorObject = Obj("MonkeyBody", typeof(Animator));
+            monkey.ballPrefabs = new[] { Ball.Type.Red, Ball.Type.Green, Ball.Type.Blue }.Select(t => Level.BallPrefab(t).gameObject).ToList();
+            monkey.exits = Enumerable.Range(0, 3).Select(i => Obj("Exit" + i)).ToList();
+            for (int i = 0; i < 3; i++) monkey.exits[i].transform.rotation = Quaternion.Euler(0, 0, 90 * i);
+            portal = Obj("Portal", typeof(BoxCollider)).AddComponent<PipeTeleport>();
+            portal.portalExit = monkey.exits[1];
+            exitOnly = Obj("ExitOnly").AddComponent<PipeTeleport>();
+            exitOnly.isExitOnly = true;
+        });
+        Ball ball = Hit(monkey.gameObject);
+        Engine.Step();
+        Assert.False(ball);
+        Assert.True(monkey.animatorObject.GetComponent<Animator>().GetBool("Hit"));
+        Vector3[] pushes = GameObject.FindGameObjectsWithTag("ball").Select(b => b.GetComponent<Rigidbody>().velocity).ToArray();
+        Near(new Vector3(1000, 0, 0), pushes[pushes.Length - 3]);
+        Near(new Vector3(0, 1000, 0), pushes[pushes.Length - 2]);
+        Near(new Vector3(-1000, 0, 0), pushes[pushes.Length - 1]);
+
+        Ball bouncy = Level.NewBall(Ball.Type.BouncyBall);
+        bouncy.gameObject.AddComponent<BouncyBall>();
+        bouncy.GetComponent<Rigidbody>().velocity = new Vector3(30, 40, 0);
+        Engine.Collide(bouncy.gameObject, Obj("Wall") );
+        Assert.Equal(new Vector3(60, 80, 0), Velocity(bouncy));
+
+        monkey.exits[1].transform.position = new Vector3(200, 300, 0);
+        Engine.Trigger(bouncy.gameObject, portal.gameObject);
+        Assert.Equal(new Vector3(200, 300, 0), bouncy.transform.position);
+        Near(new Vector3(0, 100, 0), Velocity(bouncy));
+        Assert.False(exitOnly.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BallChangerTurnsABallIntoEachKindByItsRollAtTheSameSpeed()
+    {
+        BallChanger changer = null;
+        Level.Running(setup: l =>
+        {
+            changer = Obj("Changer", typeof(BoxCollider)).AddComponent<BallChanger>();
+            changer.changerExit = Obj("ChangerExit");
+            changer.changerExit.transform.rotation = Quaternion.Euler(0, 0, 90);
+            changer.flyingBall = Engine.Prefab("Flying");
+            changer.bubbleGum = Level.BallPrefab(Ball.Type.BubleGum).gameObject;
+            changer.bouncyBall = Level.BallPrefab(Ball.Type.BouncyBall).gameObject;
+            changer.explodingBall = Level.BallPrefab(Ball.Type.ExplodingBall).gameObject;
+        });
+        var seen = new HashSet<string>();
+        for (int i = 0; i < 300 && seen.Count < 4; i++)
+        {
+            Ball ball = Level.NewBall(Ball.Type.Red);
+            ball.GetComponent<Rigidbody>().velocity = new Vector3(0, -250, 0);
+            Engine.Trigger(ball.gameObject, changer.gameObject);
+            GameObject made = new[] { "Flying", "BubleGum", "BouncyBall", "ExplodingBall" }.Select(n => GameObject.Find(n + "(Clone)")).FirstOrDefault(g => g);
+            Engine.Step();
+            Assert.False(ball);
+            seen.Add(made.name);
+            if (made.GetComponent<Rigidbody>())
+                Near(new Vector3(0, 250, 0), made.GetComponent<Rigidbody>().velocity);
+            UnityEngine.Object.Destroy(made);
+            Engine.Step();
+        }
+        Assert.Equal(4, seen.Count);
+    }
 }
