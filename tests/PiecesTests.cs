@@ -309,4 +309,184 @@ public class PiecesTests : GameTest
         }
         Assert.Equal(4, seen.Count);
     }
+
+    [Fact]
+    public void FlyingBallRisesTurnsIntoABallSomePipeAcceptsOnATapOrExplodesHigh()
+    {
+        GameObject prefab = Engine.Prefab("Flying");
+        prefab.AddComponent<BoxCollider>();
+        FlyingBall flying = prefab.AddComponent<FlyingBall>();
+        flying.parent = prefab;
+        flying.amountToMove = 1;
+        flying.ballRed = Level.BallPrefab(Ball.Type.Red).gameObject;
+        flying.ballGreen = Level.BallPrefab(Ball.Type.Green).gameObject;
+        flying.ballBlue = Level.BallPrefab(Ball.Type.Blue).gameObject;
+        flying.explosion = Level.Explosion();
+        GameObject first = null;
+        Level.Running(setup: l =>
+        {
+            l.pipeMachine.isStop = true;
+            first = UnityEngine.Object.Instantiate(prefab, new Vector3(0, 100, 0), Quaternion.identity);
+        });
+        Assert.InRange(first.transform.position.y, 120, 585);
+
+        Engine.Click(first);
+        Engine.Step();
+        Assert.False(first);
+        Ball made = GameObject.FindGameObjectsWithTag("ball").Last().GetComponent<Ball>();
+        Assert.Contains(made.ballType, new[] { Ball.Type.Red, Ball.Type.Green });
+        Assert.Equal(50, made.transform.position.z);
+
+        GameObject second = UnityEngine.Object.Instantiate(prefab, new Vector3(0, 580, 0), Quaternion.identity);
+        Engine.Run(0.1f);
+        Assert.False(second);
+        Assert.True(GameObject.Find("Explosion(Clone)"));
+    }
+
+    [Fact]
+    public void ExplodingBallGoesOffOnStonesGrassOrAfterFourBounces()
+    {
+        Level.Running(setup: l => l.pipeMachine.isStop = true);
+        GameObject grass = new GameObject("Grass") { tag = "StonesGrass" }, border = new GameObject("Border") { tag = "Border" };
+        Ball[] balls = { Level.NewBall(Ball.Type.ExplodingBall, 0, 800), Level.NewBall(Ball.Type.ExplodingBall, 0, 800) };
+        foreach (Ball ball in balls)
+        {
+            ball.gameObject.AddComponent<ExplodingBall>().explosion = Level.Explosion();
+            ball.GetComponent<Rigidbody>().velocity = new Vector3(0, 100, 0);
+        }
+        Engine.Collide(balls[0].gameObject, grass);
+        for (int i = 0; i < 3; i++) Engine.Collide(balls[1].gameObject, border);
+        Engine.Run(0.2f);
+        Assert.False(balls[0]);
+        Assert.True(balls[1]);
+        Engine.Collide(balls[1].gameObject, border);
+        Engine.Run(0.2f);
+        Assert.False(balls[1]);
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == "Explosion(Clone)"));
+    }
+
+    [Fact]
+    public void NutGivesItsBonusShrinksAndGoesWhenItsSoundIsOver()
+    {
+        NutScript nut = null;
+        LevelController level = Level.Running(setup: l =>
+        {
+            GameObject go = Obj("NutBonus", typeof(BoxCollider), typeof(Animator));
+            go.AddComponent<AudioSource>().clip = Level.Clip("NutHit");
+            go.AddComponent<AudioSource>().clip = Level.Clip("NutPoint");
+            nut = go.AddComponent<NutScript>();
+            nut.NutGO = Scenes.Child(go, "Nut");
+            nut.WingLeftGO = Scenes.Child(go, "WingLeft");
+            nut.WingRightGO = Scenes.Child(go, "WingRight");
+            nut.explodeAnimation = Level.Explosion();
+        });
+        Ball ball = Hit(nut.gameObject);
+        Assert.Equal(50, level.totalPointsEarned);
+        Assert.Equal("50", GameObject.Find("pointsLabelPrototype(Clone)").GetComponent<OTTextSprite>().text);
+        Engine.Run(0.35f);
+        Assert.False(ball);
+        Assert.Equal(0, nut.WingLeftGO.transform.localScale.x);
+        Assert.True(nut);
+        Engine.Run(0.2f);
+        Assert.False(nut);
+        Assert.Equal(new[] { "NutHit", "NutPoint" }, Engine.Sounds.Where(s => s.StartsWith("Nut")));
+    }
+
+    [Fact]
+    public void ActionsTentaclesAndEasterEggAnswerBallsAndTaps()
+    {
+        Level.Running(setup: l => l.pipeMachine.isStop = true);
+        GOAction onBall = Obj("Lever", typeof(Animator), typeof(BoxCollider)).AddComponent<GOAction>();
+        onBall.animator = onBall.GetComponent<Animator>();
+        onBall.isTriger = false;
+        GOAction onTap = Obj("Button", typeof(Animator), typeof(AudioSource)).AddComponent<GOAction>();
+        onTap.animator = onTap.GetComponent<Animator>();
+        onTap.isCollisionEnterOrTouch = false;
+        onTap.playSound = true;
+        onTap.GetComponent<AudioSource>().clip = Level.Clip("Tap");
+        GOAction fader = Obj("Nut", typeof(BoxCollider)).AddComponent<GOAction>();
+        fader.objectToDestroy = Obj("Sign", typeof(OTTextSprite));
+        Scenes.Child(fader.objectToDestroy, "Picture").AddComponent<SpriteRenderer>();
+
+        Engine.Collide(Level.NewBall(Ball.Type.Red).gameObject, onBall.gameObject);
+        Assert.True(onBall.animator.GetBool("Action"));
+        Hit(onTap.gameObject);
+        Assert.False(onTap.animator.GetBool("Action"));
+        Engine.Click(onTap.gameObject);
+        Assert.True(onTap.animator.GetBool("Action"));
+        Assert.Contains("Tap", Engine.Sounds);
+
+        Hit(fader.gameObject);
+        Engine.Run(100 / 60f);
+        Assert.Equal(0.5f, fader.objectToDestroy.GetComponentInChildren<SpriteRenderer>().color.a, 2);
+        Engine.Run(101 / 60f);
+        Assert.False(fader.objectToDestroy);
+
+        Tentacles tentacles = Obj("Tentacles", typeof(Animator)).AddComponent<Tentacles>();
+        tentacles.button = Obj("TentacleButton").AddComponent<UIButton>();
+        Engine.Step();
+        Engine.Click(tentacles.button.gameObject);
+        Assert.True(tentacles.GetComponent<Animator>().GetBool("Hide"));
+
+        EasterEgg egg = Obj("Egg", typeof(BoxCollider)).AddComponent<EasterEgg>();
+        Engine.Click(egg.gameObject);
+        Assert.True(egg.GetComponent<Collider>().enabled);
+        egg.transform.position = new Vector3(0, 100, 0);
+        Engine.Click(egg.gameObject);
+        Assert.False(egg.GetComponent<Collider>().enabled);
+        Engine.Run(1.2f);
+        Assert.True(egg.GetComponent<Collider>().enabled);
+    }
+
+    [Fact]
+    public void GravityFieldPullsToItsCentreAndDrumPushesAlongItsUp()
+    {
+        Level.Running(setup: l => l.pipeMachine.isStop = true);
+        GravityField field = Obj("Field", typeof(BoxCollider)).AddComponent<GravityField>();
+        Ball ball = Level.NewBall(Ball.Type.Red, 10, 20);
+        Engine.Trigger(ball.gameObject, field.gameObject, "OnTriggerStay");
+        Near(new Vector3(-50, -100, 0), Velocity(ball));
+
+        DrumColliderScript drum = Obj("Drum", typeof(BoxCollider)).AddComponent<DrumColliderScript>();
+        drum.transform.rotation = Quaternion.Euler(0, 0, 90);
+        Engine.Step();
+        Assert.Equal(0.7f, drum.GetComponent<BoxCollider>().material.dynamicFriction);
+        Engine.Collide(ball.gameObject, drum.gameObject);
+        Near(new Vector3(-70, -100, 0), Velocity(ball));
+    }
+
+    [Fact]
+    public void HitSoundsFollowTheSpeedAndDistanceOnlyWhileEffectsAreOn()
+    {
+        Level.Running(setup: l => l.pipeMachine.isStop = true);
+        ElementMesh mesh = Obj("Mesh", typeof(BoxCollider), typeof(AudioSource)).AddComponent<ElementMesh>();
+        mesh.GetComponent<AudioSource>().clip = Level.Clip("Mesh");
+        AudioConstant constant = Obj("Engine", typeof(AudioSource)).AddComponent<AudioConstant>();
+        constant.transform.position = new Vector3(600, 100, 0);
+        GameObject border = new GameObject("Border") { tag = "Border" };
+        Ball fast = Level.NewBall(Ball.Type.Red), slow = Level.NewBall(Ball.Type.Red);
+        fast.GetComponent<Rigidbody>().velocity = new Vector3(0, 250, 0);
+        slow.GetComponent<Rigidbody>().velocity = new Vector3(0, 50, 0);
+        Engine.Step();
+
+        Engine.Collide(slow.gameObject, mesh.gameObject);
+        Assert.DoesNotContain(Engine.Sounds, s => s != "Chapter1");
+        Engine.Collide(fast.gameObject, mesh.gameObject);
+        Engine.Collide(fast.gameObject, border);
+        Assert.Equal(new[] { "Mesh", "BallHit" }, Engine.Sounds.Where(s => s != "Chapter1"));
+        Assert.Equal(0.5f, mesh.GetComponent<AudioSource>().volume, 3);
+        Assert.Equal(0.5f, fast.GetComponent<AudioSource>().volume, 3);
+        Assert.Equal(0.5f, constant.GetComponent<AudioSource>().volume, 3);
+        constant.transform.position = new Vector3(600, 800, 0);
+        Engine.Step();
+        Assert.False(constant.GetComponent<AudioSource>().enabled);
+
+        GameController.Instance.UserDataManager.SoundEffects = false;
+        Engine.Collide(fast.gameObject, mesh.gameObject);
+        Engine.Collide(fast.gameObject, border);
+        constant.transform.position = new Vector3(0, 100, 0);
+        Engine.Step();
+        Assert.Equal(2, Engine.Sounds.Count(s => s != "Chapter1"));
+        Assert.False(constant.GetComponent<AudioSource>().enabled);
+    }
 }
