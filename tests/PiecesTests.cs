@@ -489,4 +489,92 @@ public class PiecesTests : GameTest
         Assert.Equal(2, Engine.Sounds.Count(s => s != "Chapter1"));
         Assert.False(constant.GetComponent<AudioSource>().enabled);
     }
+
+    [Fact]
+    public void CreditsShowTheNextEntriesAtEachBallHitAndHideTheEarlierGroup()
+    {
+        Credits credits = null;
+        Level.Running(setup: l =>
+        {
+            l.pipeMachine.isStop = true;
+            credits = Obj("Credits", typeof(BoxCollider)).AddComponent<Credits>();
+            credits.explosion = Level.Explosion();
+            credits.credits = Enumerable.Range(0, 22).Select(i => Obj("Credit" + i)).ToList();
+            credits.credits.ForEach(c => c.SetActive(false));
+        });
+        bool[] Shown() => credits.credits.Take(3).Select(c => c.activeSelf).ToArray();
+        var expected = new[] { new[] { false, false, false }, new[] { true, false, false }, new[] { true, true, false }, new[] { false, false, true } };
+        foreach (bool[] shown in expected)
+        {
+            Ball ball = Level.NewBall(Ball.Type.Red);
+            Engine.Collide(ball.gameObject, credits.gameObject);
+            Engine.Step();
+            Assert.False(ball);
+            Assert.Equal(shown, Shown());
+        }
+        Assert.True(GameObject.Find("Explosion(Clone)"));
+    }
+
+    [Fact]
+    public void BubblesAndFishAreSpawnedMoveAndGoAtTheEdges()
+    {
+        GameObject bubble = Engine.Prefab("Bubble");
+        bubble.AddComponent<Rigidbody2D>();
+        bubble.AddComponent<SpriteRenderer>();
+        bubble.AddComponent<BubleScript>();
+        BubleSpawner spawner = new GameObject("Spawner").AddComponent<BubleSpawner>();
+        spawner.bubelList = new List<GameObject> { bubble };
+        GameObject fish = Engine.Prefab("Fish");
+        fish.AddComponent<Fish>();
+        FishManager fishes = new GameObject("Fishes").AddComponent<FishManager>();
+        fishes.fishes = new List<GameObject> { fish };
+        fishes.time = 2;
+
+        Engine.Run(1.02f);
+        GameObject made = GameObject.Find("Bubble(Clone)");
+        Assert.InRange(made.transform.localScale.x, 0.1f, 0.5f);
+        Assert.InRange(made.GetComponent<SpriteRenderer>().color.a, 0.1f, 0.5f);
+        Assert.InRange(made.GetComponent<Rigidbody2D>().velocity.y, 100, 10000);
+        made.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
+        Engine.Step();
+        Assert.InRange(made.GetComponent<Rigidbody2D>().velocity.y, 100, 1000);
+        made.transform.position = new Vector3(0, 800, 0);
+        Engine.Step();
+        Assert.False(made);
+
+        Engine.Run(1f);
+        Fish swimmer = GameObject.Find("Fish(Clone)").GetComponent<Fish>();
+        Assert.InRange(swimmer.transform.position.y, -200, 800);
+        float x = swimmer.transform.position.x;
+        Engine.Step();
+        Assert.InRange(swimmer.transform.position.x - x, 100 / 60f, 500 / 60f);
+        swimmer.transform.position = new Vector3(1499, 0, 0);
+        Engine.Run(0.2f);
+        Assert.False(swimmer);
+    }
+
+    [Fact]
+    public void PlayerDrawsOneSegmentFromPressToRelease()
+    {
+        GameObject segment = Engine.Prefab("Segment");
+        segment.AddComponent<BoxCollider>();
+        Player player = new GameObject("Player").AddComponent<Player>();
+        player.segment = segment.AddComponent<OTSprite>();
+        Engine.Step();
+        Assert.False(player.segment.visible);
+
+        Engine.MouseDown(new Vector3(0, 0, 0));
+        Engine.Step();
+        Assert.True(player.segment.visible);
+        Assert.False(player.segment.GetComponent<Collider>().enabled);
+        Engine.MouseMove(new Vector3(0, 100, 0));
+        Engine.Step();
+        Assert.Equal(100, player.segment.size.x, 2);
+        Assert.Equal(90, player.segment.rotation, 2);
+        Engine.MouseUp(new Vector3(0, 100, 0));
+        Engine.Step();
+        Assert.True(player.segment.GetComponent<Collider>().enabled);
+        Assert.Equal(0, player.segment.frameIndex);
+        Assert.Equal(OTObject.Pivot.Left, player.segment.pivot);
+    }
 }
