@@ -116,9 +116,9 @@ public class SummaryTests : GameTest
     }
 
     [Fact]
-    public void TheTotalReachesTheHighscoreServerAndAMissingServerIsOnlyLogged()
+    public async System.Threading.Tasks.Task TheTotalReachesTheHighscoreServerAndAMissingServerIsOnlyLogged()
     {
-        Assert.True(new HighscoreService().UpdateScoreAsync("Ann", 5).Wait(15000));
+        await new HighscoreService().UpdateScoreAsync("Ann", 5);
 
         using var server = new HighscoreServer(Resources.Load<TextAsset>("Settings/HighscoreServer").text.Trim());
         new UserDataManager { UserDataList = { new UserDataManager.UserData(102, 30, 60) } }.Save();

@@ -71,7 +71,7 @@ namespace UnityEngine
             Each("Update");
             foreach (Coroutine c in routines.ToList())
             {
-                if (!c.owner.gameObject.Live) { routines.Remove(c); continue; }
+                if (c.owner.destroyed || !c.owner.gameObject.Live) { routines.Remove(c); continue; }
                 if (Ready(c)) Advance(c);
                 if (c.done) routines.Remove(c);
             }
