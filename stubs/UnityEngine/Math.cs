@@ -125,7 +125,6 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Asin(float f) => (float)Math.Asin(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static float Min(float a, float b) => Math.Min(a, b);
         public static float Clamp01(float f) => Math.Clamp(f, 0f, 1f);
     }
 
