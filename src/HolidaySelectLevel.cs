@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Holiday (Christmas) scene: the level select of the holiday chapter, levels 901 to 903.
+/// Holiday (Christmas) scene: the level select of the holiday chapter, levels 901 to 903. Rating and
+/// liking unlock them (the holiday button), not the purchase.
 /// </summary>
 public class HolidaySelectLevel : LevelSelectController {
 	protected override void Report() {
@@ -11,5 +12,9 @@ public class HolidaySelectLevel : LevelSelectController {
 
 	protected override List<ChapterData> Chapters() {
 		return GameController.Instance.GameDataManager.ChapterDataList.FindAll(x => x.LevelDataList.Exists(level => level.ID >= 901));
+	}
+
+	protected override bool IsShutUntilPurchased(LevelData level) {
+		return false;
 	}
 }

@@ -47,15 +47,21 @@ public class LevelSelectController : MonoBehaviour, IController {
 
 	/// <summary>
 	/// A level is reached when its chapter's index is at most ChapterReached and its ID at most the
-	/// chapter's level reached. An unpurchased InAppPurchase build opens nothing after the last free
-	/// level.
+	/// chapter's level reached, and it is not shut until the game is purchased.
 	/// </summary>
 	bool IsReached(int chapterIndex, LevelData level) {
 		UserDataManager userDataManager = GameController.Instance.UserDataManager;
 
-		if(GameController.GameType == GameController.eGameVersion.InAppPurchase && !GameController.IsGamePurchased() && level.ID > GameController.Instance.lastFreeLevelID)
+		if(IsShutUntilPurchased(level))
 			return false;
 
 		return chapterIndex <= userDataManager.ChapterReached && level.ID <= userDataManager.GetLevelReached(Chapters()[chapterIndex]);
+	}
+
+	/// <summary>
+	/// An unpurchased InAppPurchase build opens nothing after the last free level.
+	/// </summary>
+	protected virtual bool IsShutUntilPurchased(LevelData level) {
+		return GameController.GameType == GameController.eGameVersion.InAppPurchase && !GameController.IsGamePurchased() && level.ID > GameController.Instance.lastFreeLevelID;
 	}
 }

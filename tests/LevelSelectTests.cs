@@ -60,10 +60,10 @@ public class LevelSelectTests : GameTest
     }
 
     [Fact]
-    public void HolidaySelectOpensTheReachedHolidayLevels()
+    public void HolidaySelectOpensTheReachedHolidayLevelsUnpurchased()
     {
         Records(901);
-        HolidaySelectLevel select = Select<HolidaySelectLevel>("Christmas", new[] { 901, 902, 903 });
+        HolidaySelectLevel select = Select<HolidaySelectLevel>("Christmas", new[] { 901, 902, 903 }, GameController.eGameVersion.InAppPurchase);
         Assert.Same(select, GameController.Instance.HolidaySelectLevelController);
 
         Assert.False(Opens(select, 903));
