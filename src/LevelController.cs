@@ -276,7 +276,7 @@ public class LevelController : MonoBehaviour, IController
             this.monitor.LocalUpdate (levelTime);
 
             this.SegmentsUpdate ();
-            if (levelTime > 0)
+            if (this.LeftToPlay () > 0)
             {
                 this.pipeMachine.LocalUpdate ();
             }
@@ -360,6 +360,11 @@ public class LevelController : MonoBehaviour, IController
     public void OnBallCreate (Ball newBall)
     {
         ballList.Add (newBall);
+
+        if (levelType == LevelType.InCountBall)
+        {
+            countBalls--;
+        }
 
         PipeMachineScript.BallScoreItem scoreItem = this.pipeMachine.availableBalls.Find (
                 delegate (PipeMachineScript.BallScoreItem ballitem)
@@ -584,23 +589,28 @@ public class LevelController : MonoBehaviour, IController
     #region Check level pass
     private void CheckGameConditions ()
     {
-        if (levelType == LevelType.InTime)
+        if (this.LeftToPlay () == 0 && ballList.Count == 0 && GameObject.FindGameObjectsWithTag ("ball").Length <= 0)
         {
-            if (levelTime == 0 && ballList.Count == 0 && GameObject.FindGameObjectsWithTag ("ball").Length <= 0)
+            if (freddy)
             {
-                if (freddy)
-                {
-                    freddy.BonusPoints ();
-                }
-                this.counter.pointsCount = this.totalPointsEarned;
-                this.ChangeState (LevelController.State.Ending);
+                freddy.BonusPoints ();
             }
-
-            if (freddy != null && !freddy.alive)
-            {
-                this.ChangeState (LevelController.State.Summary);
-            }
+            this.counter.pointsCount = this.totalPointsEarned;
+            this.ChangeState (LevelController.State.Ending);
         }
+
+        if (freddy != null && !freddy.alive)
+        {
+            this.ChangeState (LevelController.State.Summary);
+        }
+    }
+
+    /// <summary>
+    /// The time left in a timed level, the balls left in a ball-count level.
+    /// </summary>
+    private float LeftToPlay ()
+    {
+        return levelType == LevelType.InTime ? levelTime : countBalls;
     }
     #endregion
 

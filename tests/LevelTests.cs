@@ -313,10 +313,28 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void CountBallLevelsMonitorShowsTheBallsInsteadOfTheTime()
+    public void CountBallLevelsCountTheirBallsDownOnTheMonitorAndEnd()
     {
-        LevelController level = Level.Running(setup: l => { l.levelType = LevelController.LevelType.InCountBall; l.countBalls = 7; });
-        Engine.Step();
-        Assert.Equal("7", level.monitor.timerCounter.text);
+        LevelController level = Level.Running(setup: l => { l.levelType = LevelController.LevelType.InCountBall; l.countBalls = 4; l.pipeMachine.bonusCount = 0; });
+        var shown = new System.Collections.Generic.List<string>();
+        int pipePoints = 0;
+        for (int frame = 0; frame < 1000 && (level.countBalls > 0 || Balls() > 0); frame++)
+        {
+            Engine.Step();
+            if (shown.LastOrDefault() != level.monitor.timerCounter.text) shown.Add(level.monitor.timerCounter.text);
+            foreach (GameObject ball in GameObject.FindGameObjectsWithTag("ball"))
+            {
+                bool red = ball.GetComponent<Ball>().ballType == Ball.Type.Red;
+                Engine.Trigger(ball, GameObject.Find(red ? "RedPipe" : "GreenPipe"));
+                pipePoints += red ? 10 : 20;
+            }
+        }
+        Assert.Equal(new[] { "3", "2", "1", "0" }, shown.SkipWhile(text => text != "3"));
+        Assert.Equal(level.totalPointsMax, pipePoints);
+
+        Engine.Run(5f);
+        Assert.Equal(0, Balls());
+        Assert.Equal(pipePoints + 60, level.totalPointsEarned);
+        Assert.Equal(101, level.summaryLayer.transform.position.y, 2);
     }
 }
