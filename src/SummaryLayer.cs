@@ -158,15 +158,15 @@ public class SummaryLayer : MonoBehaviour {
 			StartCoroutine(GameController.Instance.SwitchScene("Ranking", true, 0.5f));
 		}
 
-        // ChapterReached is set only when the next level is a chapter's first level; the value is
-        // saved whether or not the scene exists.
+        // ChapterReached is raised only when the next level is a chapter's first level, and never
+        // lowered; the value is saved whether or not the scene exists.
         if (nextLevelId == 119)
         {
-            GameController.Instance.UserDataManager.ChapterReached = 2;
+            GameController.Instance.UserDataManager.ChapterReached = Math.Max(GameController.Instance.UserDataManager.ChapterReached, 2);
         }
         if (nextLevelId == 137)
         {
-            GameController.Instance.UserDataManager.ChapterReached = 4;
+            GameController.Instance.UserDataManager.ChapterReached = Math.Max(GameController.Instance.UserDataManager.ChapterReached, 4);
         }
 		GameController.Instance.UserDataManager.Save();
 		
@@ -175,7 +175,7 @@ public class SummaryLayer : MonoBehaviour {
 	
 	/// <summary>
 	/// Next-level handler: levelId + 1, or LevelSelect when no LevelData has that ID. Entering
-	/// levels 110, 119, 128 or 137 raises ChapterReached to 1, 2, 3 or 4.
+	/// levels 110, 119, 128 or 137 raises ChapterReached to at least 1, 2, 3 or 4.
 	/// </summary>
 	void OnNorm()
 	{
@@ -198,16 +198,16 @@ public class SummaryLayer : MonoBehaviour {
         
         if (nextLevelId == 110)
         {
-            GameController.Instance.UserDataManager.ChapterReached = 1;
+            GameController.Instance.UserDataManager.ChapterReached = Math.Max(GameController.Instance.UserDataManager.ChapterReached, 1);
         }
         if (nextLevelId == 119)
         {
-            GameController.Instance.UserDataManager.ChapterReached = 2;
+            GameController.Instance.UserDataManager.ChapterReached = Math.Max(GameController.Instance.UserDataManager.ChapterReached, 2);
         }
-		if (nextLevelId == 128) { GameController.Instance.UserDataManager.ChapterReached = 3; }
+		if (nextLevelId == 128) { GameController.Instance.UserDataManager.ChapterReached = Math.Max(GameController.Instance.UserDataManager.ChapterReached, 3); }
 		if (nextLevelId == 137)
 		{
-			GameController.Instance.UserDataManager.ChapterReached = 4;
+			GameController.Instance.UserDataManager.ChapterReached = Math.Max(GameController.Instance.UserDataManager.ChapterReached, 4);
 		}
         GameController.Instance.UserDataManager.Save();
 		

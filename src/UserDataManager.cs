@@ -74,10 +74,14 @@ public class UserDataManager {
 		return UserDataList.Find(x => x.ID == id);
 	}
 
+	/// <summary>
+	/// Each level counts once, with the record that GetUserData returns for it.
+	/// </summary>
 	public int GetTotalPoints() {
 		int total = 0;
 		foreach(UserData userData in UserDataList)
-			total += userData.Points;
+			if(GetUserData(userData.ID) == userData)
+				total += userData.Points;
 		return total;
 	}
 

@@ -49,7 +49,7 @@ public class SummaryTests : GameTest
     }
 
     [Fact]
-    public void RecordsAreAddedOnceAndReplacedOnlyByABetterScore()
+    public void RecordsAreAddedOnceAndReplacedOnlyByABetterScoreAndCountOnceInTheTotal()
     {
         Finished(70);
         Engine.Reset();
@@ -67,10 +67,12 @@ public class SummaryTests : GameTest
 
         Finished(10, 105);
         Assert.Equal(10, GameController.Instance.UserDataManager.GetUserData(104).Points);
+        Finished(5, 105);
+        Assert.Equal(100, GameController.Instance.UserDataManager.GetTotalPoints());
     }
 
     [Fact]
-    public void NextGoesToTheNextLevelOrLevelSelectAndRaisesTheChapter()
+    public void NextGoesToTheNextLevelOrLevelSelectAndRaisesTheChapterButNeverLowersIt()
     {
         SummaryLayer summary = Finished(70, 109);
         Engine.Run(3f);
@@ -87,6 +89,18 @@ public class SummaryTests : GameTest
         Engine.Click(summary.nextButton.gameObject);
         Engine.Run(1.1f);
         Assert.Equal("LevelSelect", Application.loadedLevelName);
+
+        Engine.Reset();
+        user.ChapterReached = 4;
+        user.Save();
+        summary = Finished(70, 118);
+        Engine.Run(3f);
+        Engine.Click(summary.nextButton.gameObject);
+        Engine.Run(1.1f);
+        Assert.Equal(4, GameController.Instance.UserDataManager.ChapterReached);
+        Engine.Reset();
+        user.Read();
+        Assert.Equal(4, user.ChapterReached);
     }
 
     [Fact]
