@@ -6,6 +6,20 @@ public class LevelTests : GameTest
 {
     static int Balls() => GameObject.FindGameObjectsWithTag("ball").Length;
 
+    /// <summary>Puts each ball in play into the pipe of its colour, adds their points and answers
+    /// how many there were.</summary>
+    static int Deliver(ref int points)
+    {
+        GameObject[] balls = GameObject.FindGameObjectsWithTag("ball");
+        foreach (GameObject ball in balls)
+        {
+            bool red = ball.GetComponent<Ball>().ballType == Ball.Type.Red;
+            Engine.Trigger(ball, GameObject.Find(red ? "RedPipe" : "GreenPipe"));
+            points += red ? 10 : 20;
+        }
+        return balls.Length;
+    }
+
     [Fact]
     public void StartSlidesThePartsInRunsTheLevelAndShowsTheTrialTutorialWhosePlayRunsIt()
     {
@@ -235,16 +249,10 @@ public class LevelTests : GameTest
     {
         LevelController level = Level.Running(setup: l => { l.levelTime = 6; l.timeDropBall = 1; l.pipeMachine.bonusCount = 0; });
         int pipePoints = 0, delivered = 0;
-        while (level.levelTime > 0 || GameObject.FindGameObjectsWithTag("ball").Length > 0)
+        while (level.levelTime > 0 || Balls() > 0)
         {
             Engine.Step();
-            foreach (GameObject ball in GameObject.FindGameObjectsWithTag("ball"))
-            {
-                bool red = ball.GetComponent<Ball>().ballType == Ball.Type.Red;
-                Engine.Trigger(ball, GameObject.Find(red ? "RedPipe" : "GreenPipe"));
-                pipePoints += red ? 10 : 20;
-                delivered++;
-            }
+            delivered += Deliver(ref pipePoints);
         }
         Assert.True(delivered >= 6);
         Engine.Step();
@@ -322,12 +330,7 @@ public class LevelTests : GameTest
         {
             Engine.Step();
             if (shown.LastOrDefault() != level.monitor.timerCounter.text) shown.Add(level.monitor.timerCounter.text);
-            foreach (GameObject ball in GameObject.FindGameObjectsWithTag("ball"))
-            {
-                bool red = ball.GetComponent<Ball>().ballType == Ball.Type.Red;
-                Engine.Trigger(ball, GameObject.Find(red ? "RedPipe" : "GreenPipe"));
-                pipePoints += red ? 10 : 20;
-            }
+            Deliver(ref pipePoints);
         }
         Assert.Equal(new[] { "3", "2", "1", "0" }, shown.SkipWhile(text => text != "3"));
         Assert.Equal(level.totalPointsMax, pipePoints);
