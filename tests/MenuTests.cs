@@ -75,6 +75,13 @@ public class MenuTests : GameTest
         Engine.Run(0.3f);
         Assert.Equal(-580, Y(menu.MoreShareButton), 2);
         Assert.Equal(0, ScaleX(menu.MoreShareRateButton), 2);
+
+        Engine.KeyUp(KeyCode.Escape);
+        Engine.Step();
+        Assert.True(Engine.QuitRequested);
+        Engine.Reset();
+        menu = Menu();
+        Assert.Equal("Unlocked", menu.PlayChristmasButton.GetComponent<SpriteRenderer>().sprite.name);
     }
 
     [Fact]

@@ -59,7 +59,7 @@ namespace UnityEngine
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void LoadLevel(string name) => Engine.LoadLevel(name);
         public static void OpenURL(string url) { Engine.Urls.Add(url); Debug.Log("[url] " + url); }
-        public static void Quit() { Engine.QuitRequested = true; Debug.Log("[quit]"); }
+        public static void Quit() { PlayerPrefs.Save(); Engine.QuitRequested = true; Debug.Log("[quit]"); }
     }
 
     public static class Debug
