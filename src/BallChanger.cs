@@ -26,7 +26,7 @@ public class BallChanger : MonoBehaviour
 
             if (instansiateRandom >= 11 && instansiateRandom <= 20)
             {
-                GameObject buble = Instantiate(bubbleGum, changerExit.transform.position, Quaternion.Euler(changerExit.gameObject.transform.right));
+                GameObject buble = Instantiate(bubbleGum, changerExit.transform.position, changerExit.transform.rotation);
                 // The replacement keeps the incoming speed but travels along the exit's right
                 // direction.
                 buble.GetComponent<Rigidbody>().velocity = changerExit.transform.right * colider.GetComponent<Rigidbody>().velocity.magnitude;
@@ -35,14 +35,14 @@ public class BallChanger : MonoBehaviour
 
             if (instansiateRandom >= 21 && instansiateRandom <= 30)
             {
-                GameObject buble = Instantiate(bouncyBall, changerExit.transform.position, Quaternion.Euler(changerExit.gameObject.transform.right));
+                GameObject buble = Instantiate(bouncyBall, changerExit.transform.position, changerExit.transform.rotation);
                 buble.GetComponent<Rigidbody>().velocity = changerExit.transform.right * colider.GetComponent<Rigidbody>().velocity.magnitude;
                 colider.GetComponent<Ball>().DestroyBall();
             }
 
             if (instansiateRandom >= 31 && instansiateRandom <= 100)
             {
-                GameObject buble = Instantiate(explodingBall, changerExit.transform.position, Quaternion.Euler(changerExit.gameObject.transform.right));
+                GameObject buble = Instantiate(explodingBall, changerExit.transform.position, changerExit.transform.rotation);
                 buble.GetComponent<Rigidbody>().velocity = changerExit.transform.right * colider.GetComponent<Rigidbody>().velocity.magnitude;
                 colider.GetComponent<Ball>().DestroyBall();
             }

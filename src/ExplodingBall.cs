@@ -35,10 +35,10 @@ using System.Collections;
 	void Update()
 	{
 		
-		// This holds every frame once reached, so a new Wait coroutine starts each frame until the
-		// ball is destroyed.
+		// Once reached, one Wait starts and Update turns itself off.
 		if (gameObject.GetComponent<Ball>().bouncinessCount >= 4) {
 			StartCoroutine(Wait());
+			enabled = false;
 		}
 	}
 

@@ -83,6 +83,7 @@ public class FlyingBall : MonoBehaviour
 			// The ball is spawned 50 units further along z from the balloon.
 			Instantiate(randomBall, gameObject.transform.position + new Vector3(0, 0, 50), gameObject.transform.rotation);
 			Destroy(parent);
+			isTapped = false;
 		}
 		if (transform.position.y >= 585) {
 			Instantiate(explosion, gameObject.transform.position, gameObject.transform.rotation);

@@ -45,7 +45,11 @@ public class GOAction : MonoBehaviour {
 
 	void OnMouseDown(){
 		if (!isCollisionEnterOrTouch && animator) {
-			animator.SetTrigger (triggerName);
+			if (isTriger) {
+				animator.SetTrigger (triggerName);
+			} else {
+				animator.SetBool (triggerName, true);
+			}
 			if (playSound && this.gameObject.GetComponent<AudioSource>() && GameController.Instance.UserDataManager.SoundEffects) {
 				this.gameObject.GetComponent<AudioSource> ().Play ();
 			}
@@ -55,7 +59,7 @@ public class GOAction : MonoBehaviour {
     {
         if (this.gameObject.name == "Nut")
         {
-            if (startFadeOut)
+            if (startFadeOut && objectToDestroy)
             {
                 // Each frame drops alpha by 0.005, so fading out from 1 takes 200 frames.
                 objectToDestroy.GetComponent<OTTextSprite>().alpha -= 0.005f;

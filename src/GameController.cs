@@ -112,8 +112,8 @@ public class GameController : MonoBehaviour {
 
 		if(UserDataManager.BackgroundMusic)
 			MusicPlayer.Enabled = true;
-        
-        MusicPlayer.Enabled = true;
+		else
+			MusicPlayer.Enabled = false;
 	}
 
 	

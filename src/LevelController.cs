@@ -342,7 +342,7 @@ public class LevelController : MonoBehaviour, IController
 
     public void OnApplicationPause (bool pauseState)
     {
-        if (currentState != State.Start && currentState != State.Summary)
+        if (currentState == State.Normal)
         {
             this.ChangeState (State.Paused);
         }

@@ -83,7 +83,10 @@ public class PipeGreenCrashMachineScript : MonoBehaviour {
             // The mission completes only when the last window is lit, as the ball leaves.
             if (window[window.Count - 1].GetComponent<SpriteRenderer>().enabled)
             {
-                this.gameObject.GetComponent<AudioSource>().Play();
+                if (GameController.Instance.UserDataManager.SoundEffects)
+                {
+                    this.gameObject.GetComponent<AudioSource>().Play();
+                }
                 GameController.Instance.LevelController.MissionComplete = true;
                 GameController.Instance.LevelController.ChangeState(LevelController.State.Summary);
             }

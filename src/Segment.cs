@@ -126,11 +126,11 @@ public class Segment : MonoBehaviour {
 
 				//check segment move speed
 
-				tempSizeX = l;
-
 				// A length change of 5 or more within a 0.1 s window plays the drawing sound. The
 				// sound stops once drawing ends, at the end of LocalUpdate.
-				float speed = Mathf.Abs(sprite.size.x - tempSizeX);
+				float speed = Mathf.Abs(l - tempSizeX);
+
+				tempSizeX = l;
 
 				if(speed >= 5){
 					if(audioChalkEnd != null && GameController.Instance.UserDataManager.SoundEffects && !audioChalkEnd.isPlaying){

@@ -46,8 +46,7 @@ public class Stones : MonoBehaviour {
         }
     }
     /// <summary>
-    /// destroyCount stays at zero or below, so this block runs every frame and starts a new Wait
-    /// each time until the objects are gone.
+    /// Once destroyCount reaches zero the fall starts one Wait and Update turns itself off.
     /// </summary>
     void Update()
     {
@@ -66,6 +65,7 @@ public class Stones : MonoBehaviour {
            
             bird.GetComponentInChildren<Animator>().SetTrigger("Fall");
             StartCoroutine(Wait());
+            enabled = false;
         }
     }
 

@@ -77,15 +77,13 @@ public class TutorialWindowScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// When both isLongTutorial and isLong are set, the second MoveTo targets the same object with
-	/// a different y.
+	/// A long tutorial slides to 101; otherwise isLong chooses -5 or 140.
 	/// </summary>
 	public void Show() {
 		if(isLongTutorial){
 			iTween.MoveTo (gameObject, iTween.Hash("ignoretimescale", true, "y", 101f, "time", 1.2f, "easetype", iTween.EaseType.easeOutQuint));
 		}
-
-		if(isLong){
+		else if(isLong){
 			iTween.MoveTo (gameObject, iTween.Hash("ignoretimescale", true, "y", -5f, "time", 1.2f, "easetype", iTween.EaseType.easeOutQuint));
 		}else{
 			iTween.MoveTo (gameObject, iTween.Hash("ignoretimescale", true, "y", 140f, "time", 1.2f, "easetype", iTween.EaseType.easeOutQuint));

@@ -21,7 +21,12 @@ public class UserDataManager {
 	private bool soundEffects = true;
 
 	public List<UserData> UserDataList { get; private set; }
-	public bool BackgroundMusic { get; set; }
+	/// <summary>
+	/// The menu's one sound button saves music and effects together, so music follows that flag.
+	/// </summary>
+	public bool BackgroundMusic {
+		get { return soundEffects; }
+	}
 	public int ChapterReached { get; set; }
 	public string PlayerName { get; set; }
 
@@ -36,7 +41,6 @@ public class UserDataManager {
 
 	public UserDataManager() {
 		UserDataList = new List<UserData>();
-		BackgroundMusic = true;
 		PlayerName = "Player";
 	}
 
@@ -46,7 +50,6 @@ public class UserDataManager {
 	/// </summary>
 	public void Read() {
 		soundEffects = PlayerPrefs.GetInt("SoundEffects", 1) == 1;
-		BackgroundMusic = PlayerPrefs.GetInt("BackgroundMusic", 1) == 1;
 		ChapterReached = PlayerPrefs.GetInt("ChapterReached", 0);
 		PlayerName = PlayerPrefs.GetString("PlayerName", PlayerName);
 
@@ -60,7 +63,6 @@ public class UserDataManager {
 
 	public void Save() {
 		PlayerPrefs.SetInt("SoundEffects", soundEffects ? 1 : 0);
-		PlayerPrefs.SetInt("BackgroundMusic", BackgroundMusic ? 1 : 0);
 		PlayerPrefs.SetInt("ChapterReached", ChapterReached);
 		PlayerPrefs.SetString("PlayerName", PlayerName);
 		PlayerPrefs.SetString("UserData", string.Join(";", UserDataList.ConvertAll(x => x.ID + "," + x.Points + "," + x.MaxPoints)));

@@ -48,6 +48,10 @@ public class LevelTests : GameTest
         Engine.Run(1f);
         Assert.True(level.levelTime < time - 0.9f);
         Assert.Equal(1160, level.tutorialWindow.transform.position.y, 2);
+
+        level = Level.Build(setup: l => l.tutorialWindow.isLongTutorial = true);
+        Engine.Run(3f);
+        Assert.Equal(101, level.tutorialWindow.transform.position.y, 2);
     }
 
     [Fact]
@@ -256,6 +260,7 @@ public class LevelTests : GameTest
         }
         Assert.True(delivered >= 6);
         Engine.Step();
+        level.gameObject.SendMessage("OnApplicationPause", true);
         Assert.Equal(pipePoints + 60, level.totalPointsEarned);
         Assert.Equal(level.totalPointsMax, pipePoints);
 

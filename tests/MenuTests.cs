@@ -110,6 +110,7 @@ public class MenuTests : GameTest
         Engine.Reset();
         Menu();
         Assert.False(GameController.Instance.UserDataManager.SoundEffects);
+        Assert.True(GameObject.Find("MusicPlayer").GetComponent<AudioSource>().mute);
     }
 
     [Fact]

@@ -59,9 +59,10 @@ public class PiecesTests : GameTest
         Stones stones = null;
         LevelController level = Level.Running(setup: l =>
         {
-            GameObject go = Obj("Stones", typeof(Animator), typeof(BoxCollider));
+            GameObject go = Obj("Stones", typeof(BoxCollider));
             stones = go.AddComponent<Stones>();
-            stones.stones = go;
+            stones.stones = Scenes.Child(go, "Rocks");
+            stones.stones.AddComponent<Animator>();
             stones.bird = Obj("Bird");
             Scenes.Child(stones.bird, "Body").AddComponent<Animator>();
             stones.shake = go.AddComponent<AudioSource>();
@@ -71,11 +72,11 @@ public class PiecesTests : GameTest
             stones.destroy.enabled = false;
             l.MissionComplete = false;
         });
-        GameObject bird = stones.bird;
+        GameObject bird = stones.bird, rocks = stones.stones;
         for (int i = 0; i < 3; i++) Engine.Collide(Level.NewBall(Ball.Type.ExplodingBall).gameObject, stones.gameObject);
         Assert.Equal(2, Engine.Sounds.Count(s => s == "Shake"));
         Engine.Step();
-        Assert.True(stones.GetComponent<Animator>().GetBool("Fall"));
+        Assert.True(rocks.GetComponent<Animator>().GetBool("Fall"));
         Assert.True(bird.GetComponentInChildren<Animator>().GetBool("Fall"));
         Assert.False(stones.GetComponent<BoxCollider>().enabled);
         Assert.Contains("Crash", Engine.Sounds);
@@ -83,9 +84,10 @@ public class PiecesTests : GameTest
         Engine.Run(2f);
         Assert.True(level.MissionComplete);
         Assert.False(bird);
-        Assert.False(stones);
+        Assert.False(rocks);
         Engine.Run(2.1f);
         Assert.Equal(101, level.summaryLayer.transform.position.y, 2);
+        Assert.Single(GameAnalyticsSDK.GameAnalytics.Events, e => e.StartsWith("Score:Level"));
     }
 
     [Fact]
