@@ -69,7 +69,7 @@ public class Ball : MonoBehaviour
                 // 0.5, and AudioSource clamps it to 1 from 500 up.
                 if (audioSource != null && velocity > 80)
                 {
-                    audioSource.volume = Mathf.Abs((velocity) / 500);
+                    audioSource.volume = Mathf.Abs(velocity / 500);
                     audioSource.Play();
                 }
             }

@@ -109,11 +109,11 @@ public class LevelController : MonoBehaviour, IController
 
         GameController.Instance.BlackScreenObject.FadeOutTo (0f, 1f);
 
-        segmentMain = Instantiate (segmentMain) as Segment;
+        segmentMain = Instantiate (segmentMain);
 
         if (segmentSecond != null)
         {
-            segmentSecond = Instantiate (segmentSecond) as Segment;
+            segmentSecond = Instantiate (segmentSecond);
         }
 
         this.SetPipeMachineParameters ();

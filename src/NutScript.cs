@@ -75,7 +75,7 @@ public class NutScript : MonoBehaviour {
             iTween.ScaleTo(WingRightGO, iTween.Hash("x", 0, "y", 0, "time", 0.3f, "easetype", iTween.EaseType.easeInBack));
            
             // Spawned at the template's position, not the nut's.
-            GameObject explode = (GameObject)Instantiate(explodeAnimation, explodeAnimation.transform.position, Quaternion.Euler(Vector3.zero));
+            GameObject explode = Instantiate(explodeAnimation, explodeAnimation.transform.position, Quaternion.Euler(Vector3.zero));
             explode.SetActive(true);
             Debug.Log("Collider Enter");
         }

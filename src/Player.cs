@@ -10,7 +10,7 @@ public class Player : MonoBehaviour {
 	private Vector2 firstPosition;
 	// Use this for initialization
 	void Start () {
-		segment = Instantiate (segment) as OTSprite;
+		segment = Instantiate (segment);
 		segment.pivot = OTObject.Pivot.Left;
 		segment.frameIndex = 1;
 		DisableSegment ();

@@ -37,7 +37,7 @@ public class ScoreBall : MonoBehaviour {
 		isPlayingParticles = true;
 		// Particles keep being simulated for one emission duration plus one particle lifetime, so
 		// the last particles can finish.
-		particlesPlayTime = (particles.duration + particles.startLifetime);
+		particlesPlayTime = particles.duration + particles.startLifetime;
 		particlesTimer = Time.realtimeSinceStartup;
 		isVisible = true;
 

@@ -46,9 +46,9 @@ public class Segment : MonoBehaviour {
 	void Start () {
 
 		// Needs at least three AudioSources in this order: chalk start, chalk end, collision.
-		audioChalkStart = gameObject.GetComponents<AudioSource> () [0] as AudioSource;
-		audioChalkEnd = gameObject.GetComponents<AudioSource> () [1] as AudioSource;
-		audioCollision = gameObject.GetComponents<AudioSource> () [2] as AudioSource;
+		audioChalkStart = gameObject.GetComponents<AudioSource> () [0];
+		audioChalkEnd = gameObject.GetComponents<AudioSource> () [1];
+		audioCollision = gameObject.GetComponents<AudioSource> () [2];
 
 		// A size of zero or less would clamp the line to nothing, so 400 is used instead.
 		if (maxSize <= 0)
@@ -61,7 +61,7 @@ public class Segment : MonoBehaviour {
 		material.bounciness = bounciness;
 		material.frictionCombine = frictionCombine;
 		material.bounceCombine = bounceCombine;
-		((BoxCollider)(BoxCollider)gameObject.GetComponent ("BoxCollider")).material = material;
+		((BoxCollider)gameObject.GetComponent ("BoxCollider")).material = material;
 		Hide ();
 	}
 

@@ -101,7 +101,7 @@ public class SummaryLayer : MonoBehaviour {
 	}
 	
 	void MenuButton_onClickButton(GameObject sender) {
-        Debug.Log((Application.loadedLevelName));
+        Debug.Log(Application.loadedLevelName);
         // Levels 901 to 903 go back to the Christmas select screen; every other level goes back to
         // LevelSelect.
         if (Application.loadedLevelName == "Level901" || Application.loadedLevelName == "Level902" || Application.loadedLevelName == "Level903")
@@ -281,7 +281,7 @@ public class SummaryLayer : MonoBehaviour {
 
 		bool buyFullFlag = GameController.IsGamePurchased();
 
-        if ((videoRewardAd) != null)
+        if (videoRewardAd != null)
         {
             Debug.LogWarning(videoRewardAd.isLoaded() + ":" + videoRewardAd.DayPassed() + ":" + !buyFullFlag);
 
