@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class BouncyBall : MonoBehaviour {
 
-	public BouncyBall()
-	{
-
-	}
-
 	void OnCollisionEnter(Collision collision) 
 	{
 		// Doubles the speed on every collision, so it grows quickly with each bounce.

@@ -3,11 +3,6 @@ using System.Collections;
   
   public class EasterEgg : MonoBehaviour {
 	
-	public EasterEgg()
-	{
-		
-	} 
-	
 
 	void OnMouseDown()
 	{

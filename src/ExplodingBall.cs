@@ -6,11 +6,6 @@ using System.Collections;
   /// </summary>
   public class ExplodingBall : MonoBehaviour {
 	
-	public ExplodingBall()
-	{
-		
-	} 
-	
 	//взрывчатый шар
 	public GameObject explosion; 
 	 

@@ -28,11 +28,6 @@ public class FlyingBall : MonoBehaviour
 
 	GameObject randomBall;
 
-	public FlyingBall()
-	{
-
-	}
-
 	void OnMouseDown()
 	{
 		isTapped = true;

@@ -32,7 +32,6 @@ public class MainMenuController : MonoBehaviour, IController {
 	State currentState;
 
 	bool showOrientationButton;
-	bool temp;
 
 	/// <summary>
 	/// Called through IController rather than Unity's Update. Back (Escape) only leaves the credits

@@ -80,7 +80,7 @@ public class MonitorScripts : MonoBehaviour
 		{
 			this.red1Sprite.GetComponent <SpriteRenderer> ().color = new Color (1, 1, 1, 1);
 			this.red2Sprite.GetComponent <SpriteRenderer> ().color = new Color (1, 1, 1, 0);
-			tempValue = value.ToString ();
+			tempValue = value;
 			PunchScaleCounter (0.4f);
 		}
 	}
@@ -91,7 +91,7 @@ public class MonitorScripts : MonoBehaviour
 		{
 			this.red1Sprite.GetComponent <SpriteRenderer> ().color = new Color (1, 1, 1, 0);
 			this.red2Sprite.GetComponent <SpriteRenderer> ().color = new Color (1, 1, 1, 1);
-			tempValue = value.ToString ();
+			tempValue = value;
 			if (value.Equals ("0"))
 			{
 				PunchScaleCounter (0.5f);

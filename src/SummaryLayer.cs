@@ -179,9 +179,7 @@ public class SummaryLayer : MonoBehaviour {
 	/// </summary>
 	void OnNorm()
 	{
-		int nextLevelId = 0;
-		
-		nextLevelId = GameController.Instance.LevelController.levelId + 1;
+		int nextLevelId = GameController.Instance.LevelController.levelId + 1;
 		
 		LevelData nextLevelData = GameController.Instance.GameDataManager.LevelDataList.Find(x => x.ID == nextLevelId);
 
