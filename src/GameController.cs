@@ -280,7 +280,7 @@ public class GameController : MonoBehaviour {
     public void OpenRate()
     {
         PlayerPrefs.SetFloat("XmasLevelRate", 0.221194f);
-        AppsData.GoToAppRate(4);
+        AppsData.GoToAppRate((int)Games.ChalkBalls);
     }
 
     public void OpenMTFacebook()

@@ -60,16 +60,16 @@ public class Player : MonoBehaviour {
 				angle = Mathf.Asin ((Point2.y - Point1.y) / l);
 
 			} else {
-				angle = 6.2831855f - Mathf.Asin ((Point1.y - Point2.y) / l);
+				angle = Mathf.PI * 2 - Mathf.Asin ((Point1.y - Point2.y) / l);
 			}
 		} else {
 			if (Point1.y < Point2.y) {
-				angle = 3.1415927f - Mathf.Asin ((Point2.y - Point1.y) / l);
+				angle = Mathf.PI - Mathf.Asin ((Point2.y - Point1.y) / l);
 			} else {
-				angle = 3.1415927f + Mathf.Asin ((Point1.y - Point2.y) / l);
+				angle = Mathf.PI + Mathf.Asin ((Point1.y - Point2.y) / l);
 			}
 		}
-		return angle * 57.29578f;
+		return angle * Mathf.Rad2Deg;
 	}
 	//отключаем коллайдер
 	void DisableSegment(){
