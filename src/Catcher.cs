@@ -81,9 +81,9 @@ public class Catcher : MonoBehaviour
     void InitializeTongueAnimation(Vector3 positionBall)
     {
         tongue.SetActive(true);
-        Vector3 tmpPosition = new Vector3(tongue.transform.position.x, tongue.transform.position.y);
-        tongue.transform.localEulerAngles = new Vector3(0, 0, Utilities.RotateAngle(tmpPosition, positionBall));
-        tongueLength = Mathf.Abs((tmpPosition - positionBall).magnitude);
+        Vector3 tonguePosition = new Vector3(tongue.transform.position.x, tongue.transform.position.y);
+        tongue.transform.localEulerAngles = new Vector3(0, 0, Utilities.RotateAngle(tonguePosition, positionBall));
+        tongueLength = Mathf.Abs((tonguePosition - positionBall).magnitude);
     }
 
     void InitializeEatingBall(ref Collider ball)
@@ -106,12 +106,12 @@ public class Catcher : MonoBehaviour
         int time2MakeAnimation = time2Tongue / 2 + 1;
         // With time2MakeAnimation 6, the steps 0-6 map to 0-6 (extending). Steps 7, 8, …, 11 map
         // to 5, 4, …, 1 (retracting).
-        int balAtTongue = elapsedTimeTongue - elapsedTimeTongue / time2MakeAnimation * (elapsedTimeTongue % time2MakeAnimation) * 2;
+        int cutElapsedTimeTongue = elapsedTimeTongue - elapsedTimeTongue / time2MakeAnimation * (elapsedTimeTongue % time2MakeAnimation) * 2;
         // Full reach at step 6. The scale is length times tongueScalePPixel.
-        float tLen = tongueLength / time2MakeAnimation * balAtTongue;
-        float ptLen = tLen * tongueScalePPixel;
+        float pixelCutLength = tongueLength / time2MakeAnimation * cutElapsedTimeTongue;
+        float currentSize = pixelCutLength * tongueScalePPixel;
 
-        tongue.transform.localScale = new Vector3(ptLen, 1f, 1f);
+        tongue.transform.localScale = new Vector3(currentSize, 1f, 1f);
     }
 
     void TongueZeroParametres()

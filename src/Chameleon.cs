@@ -124,9 +124,9 @@ public class Chameleon : MonoBehaviour
     void InitializeTongueAnimation(Vector3 positionBall)
     {
         tongue.SetActive(true);
-        Vector3 tmpPosition = new Vector3(tongue.transform.position.x, tongue.transform.position.y);
-        tongue.transform.localEulerAngles = new Vector3(0, 0, Utilities.RotateAngle(tmpPosition, positionBall));
-        tongueLength = Mathf.Abs((tmpPosition - positionBall).magnitude);
+        Vector3 tonguePosition = new Vector3(tongue.transform.position.x, tongue.transform.position.y);
+        tongue.transform.localEulerAngles = new Vector3(0, 0, Utilities.RotateAngle(tonguePosition, positionBall));
+        tongueLength = Mathf.Abs((tonguePosition - positionBall).magnitude);
     }
 
     void InitializeEatingBall(ref Collider ball)
@@ -149,11 +149,11 @@ public class Chameleon : MonoBehaviour
         int time2MakeAnimation = time2Tongue / 2 + 1;
         // With time2MakeAnimation 6, the steps 0-6 extend to 0-6. Steps 7 through 11 retract to 5
         // through 1.
-        int balAtTongue = elapsedTimeTongue - elapsedTimeTongue / time2MakeAnimation * (elapsedTimeTongue % time2MakeAnimation) * 2;
-        float tLen = tongueLength / time2MakeAnimation * balAtTongue;
-        float ptLen = tLen * tongueScalePPixel;
+        int cutElapsedTimeTongue = elapsedTimeTongue - elapsedTimeTongue / time2MakeAnimation * (elapsedTimeTongue % time2MakeAnimation) * 2;
+        float pixelCutLength = tongueLength / time2MakeAnimation * cutElapsedTimeTongue;
+        float currentSize = pixelCutLength * tongueScalePPixel;
 
-        tongue.transform.localScale = new Vector3(ptLen, 1f, 1f);
+        tongue.transform.localScale = new Vector3(currentSize, 1f, 1f);
     }
 
     void TongueZeroParametres()

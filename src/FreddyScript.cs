@@ -157,9 +157,9 @@ public class FreddyScript : MonoBehaviour
     {
         tongue [1].SetActive (true);
 
-        Vector3 eatingDelta = new Vector3 (tongue [1].transform.position.x, tongue [1].transform.position.y);
-        tongue [1].transform.localEulerAngles = new Vector3 (0, 0, Utilities.RotateAngle (eatingDelta, positionBall));
-        tongueLength = Mathf.Abs ((eatingDelta - positionBall).magnitude);
+        Vector3 tonguePosition = new Vector3 (tongue [1].transform.position.x, tongue [1].transform.position.y);
+        tongue [1].transform.localEulerAngles = new Vector3 (0, 0, Utilities.RotateAngle (tonguePosition, positionBall));
+        tongueLength = Mathf.Abs ((tonguePosition - positionBall).magnitude);
     }
 
     private void InitializeEatingBall (ref Collider ball)
