@@ -35,15 +35,15 @@ public class BallChanger : MonoBehaviour
 
             if (instansiateRandom >= 21 && instansiateRandom <= 30)
             {
-                GameObject buble = Instantiate(bouncyBall, changerExit.transform.position, changerExit.transform.rotation);
-                buble.GetComponent<Rigidbody>().velocity = changerExit.transform.right * colider.GetComponent<Rigidbody>().velocity.magnitude;
+                GameObject bouncy = Instantiate(bouncyBall, changerExit.transform.position, changerExit.transform.rotation);
+                bouncy.GetComponent<Rigidbody>().velocity = changerExit.transform.right * colider.GetComponent<Rigidbody>().velocity.magnitude;
                 colider.GetComponent<Ball>().DestroyBall();
             }
 
             if (instansiateRandom >= 31 && instansiateRandom <= 100)
             {
-                GameObject buble = Instantiate(explodingBall, changerExit.transform.position, changerExit.transform.rotation);
-                buble.GetComponent<Rigidbody>().velocity = changerExit.transform.right * colider.GetComponent<Rigidbody>().velocity.magnitude;
+                GameObject exploding = Instantiate(explodingBall, changerExit.transform.position, changerExit.transform.rotation);
+                exploding.GetComponent<Rigidbody>().velocity = changerExit.transform.right * colider.GetComponent<Rigidbody>().velocity.magnitude;
                 colider.GetComponent<Ball>().DestroyBall();
             }
         }

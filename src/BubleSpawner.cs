@@ -6,7 +6,7 @@ public class BubleSpawner : MonoBehaviour
     public List<GameObject> bubelList;
 
     private float elapsedTimeGenerate;
-    private float oldTimeGenerate = 1f;
+    private float timeGenerate = 1f;
 
     void Start()
     {
@@ -22,11 +22,11 @@ public class BubleSpawner : MonoBehaviour
     {
         elapsedTimeGenerate += Time.deltaTime;
 
-        if (elapsedTimeGenerate >= oldTimeGenerate)
+        if (elapsedTimeGenerate >= timeGenerate)
         {
             elapsedTimeGenerate = 0;
             // The int overload makes the next gap 1, 2 or 3 seconds.
-            oldTimeGenerate = Random.Range(1, 4);
+            timeGenerate = Random.Range(1, 4);
             Vector3 position = gameObject.transform.position;
             position.x = Random.Range(-350, 350);
             Quaternion quaternion = new Quaternion(0, 0, 0, Random.Range(0f, 1f));

@@ -15,8 +15,8 @@ public class Fish : MonoBehaviour {
         speed = Random.Range (speedMin, speedMax);
         if (!isFugu) {
             // Non-fugu fish get a random uniform size from 0.3 to 1 in x and y; z stays 1.
-            float a = Random.Range (0.3f, 1f);
-            this.transform.localScale = new Vector3 (a, a, 1);
+            float scale = Random.Range (0.3f, 1f);
+            this.transform.localScale = new Vector3 (scale, scale, 1);
         }
     }
     void Update () {

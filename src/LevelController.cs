@@ -201,19 +201,19 @@ public class LevelController : MonoBehaviour, IController
         }
     }
 
-    void freddy_OnBonusEaten (Ball.Type obj)
+    void freddy_OnBonusEaten (Ball.Type bonusType)
     {
-        if (obj == Ball.Type.BonusClock)
+        if (bonusType == Ball.Type.BonusClock)
         {
             this.AddLevelTime (20);
         }
 
-        if (obj == Ball.Type.BonusHeart)
+        if (bonusType == Ball.Type.BonusHeart)
         {
             freddy.ResetEatingBalls ();
         }
 
-        if (obj == Ball.Type.BubleGum)
+        if (bonusType == Ball.Type.BubleGum)
         {
             freddy.Chewing ();
         }

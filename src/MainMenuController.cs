@@ -270,34 +270,34 @@ public class MainMenuController : MonoBehaviour, IController {
 	
 	private void ShowMTGamesLayer()
 	{
-		float logistDelayTime = 0.4f;
+		float logoDelayTime = 0.4f;
 		iTween.MoveTo(BackButton.gameObject, iTween.Hash("y", 625.0f, "delay", 0.4f, "time", 0.4f, "easetype", iTween.EaseType.easeOutBack));
 		
-		iTween.ScaleTo(MTGamesLogoHorizontal, iTween.Hash("x", 1, "y", 1, "delay", logistDelayTime, "time", 0.4f, "easetype", iTween.EaseType.easeOutBack));
-		iTween.ScaleTo(MTGamesCreditsText, iTween.Hash("x", 1, "y", 1, "delay", logistDelayTime, "time", 0.6f, "easetype", iTween.EaseType.easeOutBack));
+		iTween.ScaleTo(MTGamesLogoHorizontal, iTween.Hash("x", 1, "y", 1, "delay", logoDelayTime, "time", 0.4f, "easetype", iTween.EaseType.easeOutBack));
+		iTween.ScaleTo(MTGamesCreditsText, iTween.Hash("x", 1, "y", 1, "delay", logoDelayTime, "time", 0.6f, "easetype", iTween.EaseType.easeOutBack));
 
 		// Social buttons pop in after the logo: WWW and Facebook at 0.45 s, Twitter at 0.5 s,
 		// YouTube at 0.55 s.
-		float logoutDelayTime = 0.05f;
-		iTween.ScaleTo(MTWWWButton.gameObject, iTween.Hash("x", 1, "y", 1, "delay", logistDelayTime + logoutDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
-		iTween.ScaleTo(MTFacebookButton.gameObject, iTween.Hash("x", 1, "y", 1, "delay", logistDelayTime + logoutDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));	
-		iTween.ScaleTo(MTTwitterButton.gameObject, iTween.Hash("x", 1, "y", 1, "delay", logistDelayTime + logoutDelayTime * 2.0f, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
-		iTween.ScaleTo(MTYouTubeButton.gameObject, iTween.Hash("x", 1, "y", 1, "delay", logistDelayTime + logoutDelayTime * 3.0f, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
+		float buttonDelayTime = 0.05f;
+		iTween.ScaleTo(MTWWWButton.gameObject, iTween.Hash("x", 1, "y", 1, "delay", logoDelayTime + buttonDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
+		iTween.ScaleTo(MTFacebookButton.gameObject, iTween.Hash("x", 1, "y", 1, "delay", logoDelayTime + buttonDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));	
+		iTween.ScaleTo(MTTwitterButton.gameObject, iTween.Hash("x", 1, "y", 1, "delay", logoDelayTime + buttonDelayTime * 2.0f, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
+		iTween.ScaleTo(MTYouTubeButton.gameObject, iTween.Hash("x", 1, "y", 1, "delay", logoDelayTime + buttonDelayTime * 3.0f, "time", 0.2f, "easetype", iTween.EaseType.easeOutBack));
 	}
 	
 	private void HideMTGamesLayer()
 	{
-		float logistDelayTime = 0.1f;
+		float logoDelayTime = 0.1f;
 		iTween.MoveTo(BackButton.gameObject, iTween.Hash("y", 725.0f, "delay", 0.1f, "time", 0.4f, "easetype", iTween.EaseType.easeInBack));
 		
-		iTween.ScaleTo(MTGamesLogoHorizontal, iTween.Hash("x", 0, "y", 0, "delay", logistDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));
-		iTween.ScaleTo(MTGamesCreditsText, iTween.Hash("x", 0, "y", 0, "delay", logistDelayTime, "time", 0.4f, "easetype", iTween.EaseType.easeInBack));
+		iTween.ScaleTo(MTGamesLogoHorizontal, iTween.Hash("x", 0, "y", 0, "delay", logoDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));
+		iTween.ScaleTo(MTGamesCreditsText, iTween.Hash("x", 0, "y", 0, "delay", logoDelayTime, "time", 0.4f, "easetype", iTween.EaseType.easeInBack));
 
-		float logoutDelayTime = 0.05f;
-		iTween.ScaleTo(MTWWWButton.gameObject, iTween.Hash("x", 0, "y", 0, "delay", logistDelayTime + logoutDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));
-		iTween.ScaleTo(MTFacebookButton.gameObject, iTween.Hash("x", 0, "y", 0, "delay", logistDelayTime + logoutDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));	
-		iTween.ScaleTo(MTTwitterButton.gameObject, iTween.Hash("x", 0, "y", 0, "delay", logistDelayTime + logoutDelayTime * 2.0f, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));
-		iTween.ScaleTo(MTYouTubeButton.gameObject, iTween.Hash("x", 0, "y", 0, "delay", logistDelayTime + logoutDelayTime * 3.0f, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));
+		float buttonDelayTime = 0.05f;
+		iTween.ScaleTo(MTWWWButton.gameObject, iTween.Hash("x", 0, "y", 0, "delay", logoDelayTime + buttonDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));
+		iTween.ScaleTo(MTFacebookButton.gameObject, iTween.Hash("x", 0, "y", 0, "delay", logoDelayTime + buttonDelayTime, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));	
+		iTween.ScaleTo(MTTwitterButton.gameObject, iTween.Hash("x", 0, "y", 0, "delay", logoDelayTime + buttonDelayTime * 2.0f, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));
+		iTween.ScaleTo(MTYouTubeButton.gameObject, iTween.Hash("x", 0, "y", 0, "delay", logoDelayTime + buttonDelayTime * 3.0f, "time", 0.2f, "easetype", iTween.EaseType.easeInBack));
 	}
 
 	private void ToggleLogo(bool show, float delayTime, float time)
@@ -391,12 +391,12 @@ public class MainMenuController : MonoBehaviour, IController {
 
 	private void PlayChristmasButton_onClickButton(GameObject sender)
 	{
-		float curFloat = PlayerPrefs.GetFloat("XmasLevelRate", 0.0f);
+		float curRate = PlayerPrefs.GetFloat("XmasLevelRate", 0.0f);
 		float curFb = PlayerPrefs.GetFloat("XmasLevelFb", 0.0f);
 
 		// The holiday level opens only when both stored prefs hold exactly these values; any other
 		// value, including the 0 default on first run, shows the tutorial window instead.
-		if(curFloat == 0.221194f && curFb == 0.941122f)
+		if(curRate == 0.221194f && curFb == 0.941122f)
 		{
 			ChangeState(State.Hide);
 			StartCoroutine(GameController.Instance.SwitchScene("Christmas", false, 0.7f));		

@@ -11,7 +11,7 @@ public class MonitorScripts : MonoBehaviour
 
  	public LevelController.LevelType levelType;
 
-	private String tempValue = String.Empty;
+	private String lastValue = String.Empty;
 
 	public void StartMonitor ()
 	{
@@ -20,25 +20,25 @@ public class MonitorScripts : MonoBehaviour
 	
 	public void LocalUpdate (float levelTime)
 	{
-		string valueTw = string.Empty;
+		string counterText = string.Empty;
 		if (levelType == LevelController.LevelType.InTime)
 		{
-			valueTw = ((Int32)levelTime).ToString ();
+			counterText = ((Int32)levelTime).ToString ();
 		}
 		else if (levelType == LevelController.LevelType.InCountBall)
 		{
-			valueTw = GameController.Instance.LevelController.countBalls.ToString ();
+			counterText = GameController.Instance.LevelController.countBalls.ToString ();
 		}
 
-		ChangeTimerText (valueTw);
+		ChangeTimerText (counterText);
 
 		if (levelTime <= 2)
 		{
-			LastRedSprite (valueTw);
+			LastRedSprite (counterText);
 		}
 		else if (levelTime <= 5)
 		{
-			FirstRedSprite (valueTw);
+			FirstRedSprite (counterText);
 		}
 		else
 		{
@@ -76,22 +76,22 @@ public class MonitorScripts : MonoBehaviour
 
 	public void FirstRedSprite (string value)
 	{
-		if (!tempValue.Equals (value))
+		if (!lastValue.Equals (value))
 		{
 			this.red1Sprite.GetComponent <SpriteRenderer> ().color = new Color (1, 1, 1, 1);
 			this.red2Sprite.GetComponent <SpriteRenderer> ().color = new Color (1, 1, 1, 0);
-			tempValue = value;
+			lastValue = value;
 			PunchScaleCounter (0.4f);
 		}
 	}
 
 	public void LastRedSprite (string value)
 	{
-		if (!tempValue.Equals (value))
+		if (!lastValue.Equals (value))
 		{
 			this.red1Sprite.GetComponent <SpriteRenderer> ().color = new Color (1, 1, 1, 0);
 			this.red2Sprite.GetComponent <SpriteRenderer> ().color = new Color (1, 1, 1, 1);
-			tempValue = value;
+			lastValue = value;
 			if (value.Equals ("0"))
 			{
 				PunchScaleCounter (0.5f);

@@ -30,14 +30,14 @@ public class Monkey : MonoBehaviour {
             GetComponent<AudioSource>().Play();
             // Quaternion.Euler treats the right vector as Euler angles in degrees, so spawn
             // rotation is near zero; launch direction comes from AddForce.
-            GameObject ballInstace = Instantiate(ballPrefabs[0], exits[0].gameObject.transform.position, Quaternion.Euler(exits[0].gameObject.transform.right));
+            GameObject ballInstance = Instantiate(ballPrefabs[0], exits[0].gameObject.transform.position, Quaternion.Euler(exits[0].gameObject.transform.right));
             // Each new ball gets the same push of 1000 along its exit's right axis.
-            ballInstace.GetComponent<Rigidbody>().AddForce(exits[0].gameObject.transform.right * 1000);
-            GameObject ballInstace1 = Instantiate(ballPrefabs[1], exits[1].gameObject.transform.position, Quaternion.Euler(exits[1].gameObject.transform.right));
-            ballInstace1.GetComponent<Rigidbody>().AddForce(exits[1].gameObject.transform.right * 1000);
+            ballInstance.GetComponent<Rigidbody>().AddForce(exits[0].gameObject.transform.right * 1000);
+            GameObject ballInstance1 = Instantiate(ballPrefabs[1], exits[1].gameObject.transform.position, Quaternion.Euler(exits[1].gameObject.transform.right));
+            ballInstance1.GetComponent<Rigidbody>().AddForce(exits[1].gameObject.transform.right * 1000);
 
-            GameObject ballInstace2 = Instantiate(ballPrefabs[2], exits[2].gameObject.transform.position, Quaternion.Euler(exits[2].gameObject.transform.right));
-            ballInstace2.GetComponent<Rigidbody>().AddForce(exits[2].gameObject.transform.right * 1000);
+            GameObject ballInstance2 = Instantiate(ballPrefabs[2], exits[2].gameObject.transform.position, Quaternion.Euler(exits[2].gameObject.transform.right));
+            ballInstance2.GetComponent<Rigidbody>().AddForce(exits[2].gameObject.transform.right * 1000);
         }
     }
 }

@@ -51,22 +51,22 @@ public class Player : MonoBehaviour {
 		
 		// The length comes from the press point and the cursor, not from the arguments; the
 		// arguments are the same two points when called from here.
-		float l = Mathf.Abs((firstPosition - OT.view.mouseWorldPosition).magnitude);
+		float length = Mathf.Abs((firstPosition - OT.view.mouseWorldPosition).magnitude);
 		float angle = 0;
 
 
 		if (Point1.x < Point2.x) {
 			if (Point1.y < Point2.y) {
-				angle = Mathf.Asin ((Point2.y - Point1.y) / l);
+				angle = Mathf.Asin ((Point2.y - Point1.y) / length);
 
 			} else {
-				angle = Mathf.PI * 2 - Mathf.Asin ((Point1.y - Point2.y) / l);
+				angle = Mathf.PI * 2 - Mathf.Asin ((Point1.y - Point2.y) / length);
 			}
 		} else {
 			if (Point1.y < Point2.y) {
-				angle = Mathf.PI - Mathf.Asin ((Point2.y - Point1.y) / l);
+				angle = Mathf.PI - Mathf.Asin ((Point2.y - Point1.y) / length);
 			} else {
-				angle = Mathf.PI + Mathf.Asin ((Point1.y - Point2.y) / l);
+				angle = Mathf.PI + Mathf.Asin ((Point1.y - Point2.y) / length);
 			}
 		}
 		return angle * Mathf.Rad2Deg;

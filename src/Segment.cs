@@ -40,7 +40,7 @@ public class Segment : MonoBehaviour {
 
 	private float elapsedTimeDraw = 0;
 
-	private float tempSizeX = 0;
+	private float lastLength = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -119,7 +119,7 @@ public class Segment : MonoBehaviour {
 
 			elapsedTimeDraw += Time.deltaTime;
 
-			float l = Mathf.Abs((firstPosition - OT.view.mouseWorldPosition).magnitude);
+			float length = Mathf.Abs((firstPosition - OT.view.mouseWorldPosition).magnitude);
 
 			if(elapsedTimeDraw >= timeDraw){
 				elapsedTimeDraw = 0;
@@ -128,9 +128,9 @@ public class Segment : MonoBehaviour {
 
 				// A length change of 5 or more within a 0.1 s window plays the drawing sound. The
 				// sound stops once drawing ends, at the end of LocalUpdate.
-				float speed = Mathf.Abs(l - tempSizeX);
+				float speed = Mathf.Abs(length - lastLength);
 
-				tempSizeX = l;
+				lastLength = length;
 
 				if(speed >= 5){
 					if(audioChalkEnd != null && GameController.Instance.UserDataManager.SoundEffects && !audioChalkEnd.isPlaying){
@@ -143,16 +143,16 @@ public class Segment : MonoBehaviour {
 				}
 			}
 
-			sprite.size = new Vector2(l, sprite.size.y);
+			sprite.size = new Vector2(length, sprite.size.y);
 
 			// The texture tiles against a 653-unit length. For example, a length of 326.5 shows
 			// half the texture, and longer lines show the whole texture stretched.
-			float a = l / 653;
+			float textureScale = length / 653;
 
-			if(a > 1)
-				a = 1;
+			if(textureScale > 1)
+				textureScale = 1;
 
-			sprite.material.mainTextureScale = new Vector2(a, 1);
+			sprite.material.mainTextureScale = new Vector2(textureScale, 1);
 
 			if(sprite.size.x >= maxSize){
 				sprite.size = new Vector2(maxSize, sprite.size.y);
