@@ -391,12 +391,12 @@ public class MainMenuController : MonoBehaviour, IController {
 
 	private void PlayChristmasButton_onClickButton(GameObject sender)
 	{
-		float curRate = PlayerPrefs.GetFloat("XmasLevelRate", 0.0f);
+		float curFloat = PlayerPrefs.GetFloat("XmasLevelRate", 0.0f);
 		float curFb = PlayerPrefs.GetFloat("XmasLevelFb", 0.0f);
 
 		// The holiday level opens only when both stored prefs hold exactly these values; any other
 		// value, including the 0 default on first run, shows the tutorial window instead.
-		if(curRate == 0.221194f && curFb == 0.941122f)
+		if(curFloat == 0.221194f && curFb == 0.941122f)
 		{
 			ChangeState(State.Hide);
 			StartCoroutine(GameController.Instance.SwitchScene("Christmas", false, 0.7f));		
